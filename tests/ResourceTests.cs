@@ -25,5 +25,12 @@ namespace Tests
             AssertStringsPresent("M2AppTouchEnDis.Properties.Resources, M2AppTouchEnDis",
                 "StringEnableTouchscreen", "StringTouchscreenHasBeenDisabled");
         }
+
+        [Fact]
+        public void TheWindowStringsOfM2CplKeypadArePresent()
+        {
+            AssertStringsPresent("M2CplKeypad.Properties.Resources, M2CplKeypad",
+                "StringTitle", "StringKeypadBright", "StringOk", "StringCancel", "StringErrorOpeningDriver");
+        }
     }
 }
