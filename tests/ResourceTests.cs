@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
+using System.Linq;
 using System.Reflection;
+using System.Resources;
 using Xunit;
 
 namespace Tests
@@ -31,6 +34,36 @@ namespace Tests
         {
             AssertStringsPresent("M2CplKeypad.Properties.Resources, M2CplKeypad",
                 "StringTitle", "StringKeypadBright", "StringOk", "StringCancel", "StringErrorOpeningDriver");
+        }
+
+        [Fact]
+        public void TheStringsTouchScreenProfilesReadsOnLoadArePresent()
+        {
+            AssertStringsPresent("TouchScreenProfiles.Properties.Resources, Touchscreen Profiles",
+                "StringTargetExeMissing", "StringProfileUpdateFailed", "StringProfileUpdateToQuickFail",
+                "StringProfileUpdateTimeOutFail", "StringProfileFinStyUpdating", "StringProfileFingerUpdating",
+                "StringProfileStylusUpdating", "StringProfileWetUpdating", "StringProfileWetBluntStylus",
+                "StringProfileGloveUpdating", "StringProfileGloveBluntStylus", "StringVersionGetFailed",
+                "StringNoProfileVersion", "StringInvalidProfileType", "StringFailedToFindProfiles",
+                "StringProfileVerMismatch", "StringProfileNoPreviousVer", "StringEnableFailed",
+                "StringDisableFailed", "StringProgTimeout", "StringProgToShort", "StringMsgCaption",
+                "StringBadManufacturerType");
+        }
+
+        [Fact]
+        public void TouchScreenProfilesHoldsItsLogosAndItsWindow()
+        {
+            Assembly program = Assembly.Load("Touchscreen Profiles");
+            using (var reader = new ResourceReader(program.GetManifestResourceStream("Touchscreen Profiles.g.resources")))
+            {
+                string[] keys = reader.Cast<DictionaryEntry>().Select(entry => (string)entry.Key).ToArray();
+
+                // The /Assets/... addresses of MainWindow.xaml.cs, as WPF looks them up.
+                Assert.Contains("assets/mesa-logo-white.png", keys);
+                Assert.Contains("assets/fc-5000.png", keys);
+                Assert.Contains("assets/shc5000.png", keys);
+                Assert.Contains("mainwindow.baml", keys);
+            }
         }
     }
 }

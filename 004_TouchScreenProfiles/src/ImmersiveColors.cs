@@ -1,0 +1,10 @@
+namespace TouchScreenProfiles
+{
+    /// <summary>
+    /// Names of Windows' immersive colour types, as GetImmersiveColorTypeFromName takes them.
+    /// </summary>
+    public enum ImmersiveColors
+    {
+        ImmersiveStartSelectionBackground
+    }
+}
