@@ -138,15 +138,22 @@ namespace M2AppTouchEnDis
             }
             else if (g_argAction == g_toggle && IsBitSet(origValue, 0))
             {
-                await DisableTouch();
+                ret = await DisableTouch();
             }
             else if (g_argAction == g_disable) // make touch enabled false
             {
-                await DisableTouch();
+                ret = await DisableTouch();
             }
             else // g_argAction is g_enable
             {
                 await EnableTouch();
+                Close();
+                return;
+            }
+
+            // A disable that failed or timed out leaves no tray icon claiming touch is off.
+            if (ret != processSuccess)
+            {
                 Close();
                 return;
             }
@@ -213,11 +220,11 @@ namespace M2AppTouchEnDis
             if (!directory.Exists)
                 return false;
 
-            // Only the file name is kept. The process runs with g_targetDir as its working
-            // directory. If several files match, the last one wins.
+            // The full path is kept, since a start without the shell doesn't look in the
+            // working directory. If several files match, the last one wins.
             foreach (var file in directory.GetFiles(g_baseTargetExe))
             {
-                g_targetExe = file.Name;
+                g_targetExe = file.FullName;
             }
 
             // A null name means no match was found, so every later step is skipped.
@@ -229,7 +236,7 @@ namespace M2AppTouchEnDis
 
         private async Task<int> EnableTouch()
         {
-            var touchProc = new Process();
+            using var touchProc = new Process();
 
             touchProc.StartInfo.WorkingDirectory = g_targetDir;
             touchProc.StartInfo.FileName = g_targetExe;
@@ -237,8 +244,7 @@ namespace M2AppTouchEnDis
             touchProc.StartInfo.CreateNoWindow = true;
             touchProc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
 
-            // A failure to start the tool is caught here and turned into a nonzero result. OnLoad
-            // does not check this result.
+            // A failure to start the tool is caught here and turned into a nonzero result.
             try
             {
                 touchProc.Start();
@@ -254,7 +260,7 @@ namespace M2AppTouchEnDis
 
         private async Task<int> DisableTouch()
         {
-            var touchProc = new Process();
+            using var touchProc = new Process();
             
             touchProc.StartInfo.WorkingDirectory = g_targetDir;
             touchProc.StartInfo.FileName = g_targetExe;
@@ -277,7 +283,7 @@ namespace M2AppTouchEnDis
 
         private async Task<int> GetT43()
         {
-            var touchProc = new Process();
+            using var touchProc = new Process();
 
             touchProc.StartInfo.WorkingDirectory = g_targetDir;
             touchProc.StartInfo.FileName = g_targetExe;
@@ -289,10 +295,12 @@ namespace M2AppTouchEnDis
 
             touchProc.Start();
 
-            // Read all output before waiting for exit, so the tool never blocks on a full output
-            // pipe. This needs UseShellExecute false and RedirectStandardOutput true, set above.
-            var str = touchProc.StandardOutput.ReadToEnd();
+            // Read all output while waiting for exit, so the tool never blocks on a full output
+            // pipe and the wait's time limit still applies. This needs UseShellExecute false and
+            // RedirectStandardOutput true, set above.
+            var read = touchProc.StandardOutput.ReadToEndAsync();
             var ret = await waitForHasExited(touchProc);
+            var str = ret == processSuccess ? await read : null;
 
             if( ret == processSuccess)
             {
