@@ -153,6 +153,7 @@ namespace TouchScreenProfiles
             if (bringAppToForeground())
             {
                 Close();
+                return;
             }
 
             this.InitializeComponent();
@@ -246,7 +247,7 @@ namespace TouchScreenProfiles
             bool noPreviousVer = false;
             Uri uriSource = null;
 
-            Marshal.StringToHGlobalUni(ImmersiveColors.ImmersiveStartSelectionBackground.ToString());
+            Marshal.FreeHGlobal(Marshal.StringToHGlobalUni(ImmersiveColors.ImmersiveStartSelectionBackground.ToString()));
 
             //Messages that make up the user interface
             g_targetExeMissing      = Properties.Resources.StringTargetExeMissing;
@@ -627,16 +628,21 @@ namespace TouchScreenProfiles
         }
 
         /// <summary>
-        /// Succeeds only if the updater exists in g_targetDir. g_targetExe keeps the bare file
-        /// name, which works because every launch sets WorkingDirectory to g_targetDir.
+        /// Succeeds only if the updater exists in g_targetDir. g_targetExe keeps its full path,
+        /// since a start without the shell doesn't look in the WorkingDirectory.
         /// </summary>
         private bool CheckForExe()
         {
             DirectoryInfo d = new DirectoryInfo(g_targetDir);
 
+            if (!d.Exists)
+            {
+                return false;
+            }
+
             foreach (var file in d.GetFiles(g_baseTargetExe))
             {
-                g_targetExe = file.Name;
+                g_targetExe = file.FullName;
             }
 
             if (g_targetExe == null)
@@ -732,7 +738,11 @@ namespace TouchScreenProfiles
                     regKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32);
 
                 // A missing key or value throws here and falls through to the default below.
-                g_osType = regKey.OpenSubKey(@"SOFTWARE\DorneBex").GetValue("OSType").ToString();
+                using (regKey)
+                using (RegistryKey deviceKey = regKey.OpenSubKey(@"SOFTWARE\DorneBex"))
+                {
+                    g_osType = deviceKey.GetValue("OSType").ToString();
+                }
 
                 if (string.Equals(g_osType, g_FC5000))
                 {
@@ -1105,7 +1115,7 @@ namespace TouchScreenProfiles
 
         private async Task UpdateFingerStylusProfile()
         {
-            Process p = new Process();
+            using Process p = new Process();
             p.StartInfo.WorkingDirectory = g_targetDir;
             p.StartInfo.FileName = g_targetExe;
             p.StartInfo.Arguments = g_targetProfileArgs + g_fstConfigFileName;
@@ -1117,7 +1127,7 @@ namespace TouchScreenProfiles
 
         private async Task UpdateFingerProfile()
         {
-            Process p = new Process();
+            using Process p = new Process();
             p.StartInfo.WorkingDirectory = g_targetDir;
             p.StartInfo.FileName = g_targetExe;
             p.StartInfo.Arguments = g_targetProfileArgs + g_finConfigFileName;
@@ -1129,7 +1139,7 @@ namespace TouchScreenProfiles
 
         private async Task UpdateStylusProfile()
         {
-            Process p = new Process();
+            using Process p = new Process();
             p.StartInfo.WorkingDirectory = g_targetDir;
             p.StartInfo.FileName = g_targetExe;
             p.StartInfo.Arguments = g_targetProfileArgs + g_styConfigFileName;
@@ -1141,7 +1151,7 @@ namespace TouchScreenProfiles
 
         private async Task UpdateWetProfile()
         {
-            Process p = new Process();
+            using Process p = new Process();
             p.StartInfo.WorkingDirectory = g_targetDir;
             p.StartInfo.FileName = g_targetExe;
             p.StartInfo.Arguments = g_targetProfileArgs + g_wetConfigFileName;
@@ -1153,7 +1163,7 @@ namespace TouchScreenProfiles
         
         private async Task UpdateGloveProfile()
         {
-            Process p = new Process();
+            using Process p = new Process();
             p.StartInfo.WorkingDirectory = g_targetDir;
             p.StartInfo.FileName = g_targetExe;
             p.StartInfo.Arguments = g_targetProfileArgs + g_gloveConfigFileName;
@@ -1165,7 +1175,7 @@ namespace TouchScreenProfiles
 
         private async Task<int> GetVersion()
         {
-            Process p = new Process();
+            using Process p = new Process();
             p.StartInfo.WorkingDirectory = g_targetDir;
             p.StartInfo.FileName = g_targetExe;
             p.StartInfo.Arguments = g_targetVersionArgs;
@@ -1175,11 +1185,12 @@ namespace TouchScreenProfiles
             p.StartInfo.RedirectStandardOutput = true;
             p.Start();
 
-            // Standard output is read to the end before waiting. This way the updater can't block
-            // on a full output pipe while this code waits for it to exit.
-            string rawStr = p.StandardOutput.ReadToEnd();
+            // Standard output is read while waiting. This way the updater can't block on a full
+            // output pipe, and neither the window nor the time limit waits on the read.
+            Task<string> rawRead = p.StandardOutput.ReadToEndAsync();
 
             int retVal = await waitForHasExited(p, false);
+            string rawStr = retVal == processSuccess ? await rawRead : null;
             string verStr;
             string mfgStr;
             string fwDesignation;
@@ -1220,7 +1231,8 @@ namespace TouchScreenProfiles
                 }
 
                 // 23 characters is the shortest decoded text accepted. The "US" branch alone needs
-                // 22 characters for its designation.
+                // 22 characters for its designation. Each branch then also needs the 15-character
+                // profile part after its prefix.
                 if (string.IsNullOrEmpty(sb.ToString()) || (sb.Length < 23))
                 {
                     //not long enough... we found the command but not the response.
@@ -1238,6 +1250,8 @@ namespace TouchScreenProfiles
                     // rest gets "v" inserted at index 9 for display, or ".xcfg" inserted at index
                     // 15 for the file name. The file name therefore matches CheckForProfiles names
                     // only if the profile part is 15 characters long before the extension.
+                    if (mfgStr.Length < pelneroVerOffset + pelneroFileNameOffset)
+                        return missingVersion;
                     g_dawarVerStr = mfgStr.Remove(pelneroVerOffset);
                     g_pelneroVerStr = mfgStr.Remove(versionStrStart, pelneroVerOffset).Insert(pelneroVerOffset, g_v);
                     g_pelneroProfileFileName = mfgStr.Remove(versionStrStart, pelneroVerOffset).Insert(pelneroFileNameOffset, g_xcfg);
@@ -1258,6 +1272,8 @@ namespace TouchScreenProfiles
                 }
                 else if (string.Equals(fwDesignation, g_fw))
                 {
+                    if (mfgStr.Length < pelneroNewVerOffset + pelneroFileNameOffset)
+                        return missingVersion;
                     g_dawarVerStr = mfgStr.Remove(pelneroNewVerOffset);
                     g_pelneroVerStr = mfgStr.Remove(versionStrStart, pelneroNewVerOffset).Insert(pelneroVerOffset, g_v);
                     g_pelneroProfileFileName = mfgStr.Remove(versionStrStart, pelneroNewVerOffset).Insert(pelneroFileNameOffset, g_xcfg);
@@ -1275,6 +1291,8 @@ namespace TouchScreenProfiles
                 }
                 else if (string.Equals(fwDesignation, g_us))
                 {
+                    if (mfgStr.Length < pelneroUSMICROVerOffset + pelneroFileNameOffset)
+                        return missingVersion;
                     g_dawarVerStr = mfgStr.Remove(pelneroUSMICROVerOffset);
                     g_pelneroVerStr = mfgStr.Remove(versionStrStart, pelneroUSMICROVerOffset).Insert(pelneroVerOffset, g_v);
                     g_pelneroProfileFileName = mfgStr.Remove(versionStrStart, pelneroUSMICROVerOffset).Insert(pelneroFileNameOffset, g_xcfg);
@@ -1311,7 +1329,7 @@ namespace TouchScreenProfiles
 
         private async Task<int> EnableTouch()
         {
-            Process p = new Process();
+            using Process p = new Process();
             p.StartInfo.WorkingDirectory = g_targetDir;
             p.StartInfo.FileName = g_targetExe;
             p.StartInfo.Arguments = g_targetDigiEnable;
@@ -1343,7 +1361,7 @@ namespace TouchScreenProfiles
 
         private async Task<int> DisableTouch()
         {
-            Process p = new Process();
+            using Process p = new Process();
             p.StartInfo.WorkingDirectory = g_targetDir;
             p.StartInfo.FileName = g_targetExe;
             p.StartInfo.Arguments = g_targetDigiDisable;
@@ -1383,6 +1401,12 @@ namespace TouchScreenProfiles
                 touchProc.Start();
 
                 int retVal = await waitForHasExited(touchProc, true);
+
+                // A failed, timed-out or too quick write stops the sequence before reset.
+                if (retVal != processSuccess)
+                {
+                    return;
+                }
 
                 // this next part of process shows no progress on the progress bar
 
