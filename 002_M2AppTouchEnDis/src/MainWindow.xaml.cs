@@ -15,15 +15,12 @@ namespace M2AppTouchEnDis
         private NotifyIcon _notifyIcon;
         public ContextMenu _contextMenu1;
 
-        private string g_targetDir = String.Format(@"C:\Program Files\Sample Vendor\Profiles");
-        private string g_baseTargetExe = String.Format(@"MxtUpdater.exe");
+        private string g_targetDir = @"C:\Program Files\Sample Vendor\Profiles";
+        private string g_baseTargetExe = @"MxtUpdater.exe";
         private string g_targetExe;
 
-        private string g_targetProfileArgs = String.Format(@"-wxv ");
-        private string g_targetReset = String.Format(@"-reset");
-        private string g_targetCalib = String.Format(@"-calib");
-        private string g_targetDigiEnable = String.Format(@"-regw=T43[0] 0xc9 0x00 0x00 0x00 0x00 0x00 0x64 0x00 0x00 0x00 0x00 0x00 0x00 0x00 0x00");
-        private string g_targetDigiDisable = String.Format(@"-regw=T43[0] 0xc8 0x00 0x00 0x00 0x00 0x00 0x64 0x00 0x00 0x00 0x00 0x00 0x00 0x00 0x00");
+        private string g_targetDigiEnable = @"-regw=T43[0] 0xc9 0x00 0x00 0x00 0x00 0x00 0x64 0x00 0x00 0x00 0x00 0x00 0x00 0x00 0x00";
+        private string g_targetDigiDisable = @"-regw=T43[0] 0xc8 0x00 0x00 0x00 0x00 0x00 0x64 0x00 0x00 0x00 0x00 0x00 0x00 0x00 0x00";
 
         private string g_sT43Data;
      
@@ -37,9 +34,9 @@ namespace M2AppTouchEnDis
         /// </summary>
         private const int enableBit = 0x01; // only want to toggle enable bit (0 index)
 
-        private string g_inputStrToggle = String.Format(@"toggle");
-        private string g_inputStrEnable = String.Format(@"enable");
-        private string g_inputStrDisable = String.Format(@"disable");
+        private string g_inputStrToggle = @"toggle";
+        private string g_inputStrEnable = @"enable";
+        private string g_inputStrDisable = @"disable";
 
         private int g_argAction;
         private const int g_toggle = 1;
@@ -52,7 +49,7 @@ namespace M2AppTouchEnDis
         private const int waitHasExitTimeout = 10;
         private const int hasExitTimer = 190;
 
-        private string g_targetT43Args = String.Format(@"-regr=T43[0x00] 0xf");
+        private string g_targetT43Args = @"-regr=T43[0x00] 0xf";
 
         public MainWindow()
         {
@@ -104,7 +101,6 @@ namespace M2AppTouchEnDis
                 return;
             }
             
-            char[] value = g_sT43Data.ToCharArray(versionStrStart, g_sT43Data.Length);
             var splitString = g_sT43Data.Trim().Split(' ');
 
             var sBuilder = new System.Text.StringBuilder();
@@ -253,7 +249,7 @@ namespace M2AppTouchEnDis
             catch (Exception ex)
             {
                 Console.WriteLine("Exception Occurred enabling touch: {0},{1}",
-                                   ex.Message, ex.StackTrace.ToString());
+                                   ex.Message, ex.StackTrace);
                 return processFail;
             }
         }
@@ -276,7 +272,7 @@ namespace M2AppTouchEnDis
             catch (Exception ex)
             {
                 Console.WriteLine("Exception Occurred disabling touch: {0},{1}",
-                                   ex.Message, ex.StackTrace.ToString());
+                                   ex.Message, ex.StackTrace);
                 return 1;
             }
         }
