@@ -318,8 +318,6 @@ namespace TouchScreenProfiles
             }
 
             //Loading: Extract the current profile running from the touch controller
-            // temporarily assume defaults
-            result = processFail;
             // All four outcomes of GetVersion end in a message and Close, except success.
             result = await GetVersion();
             if (result == processSuccess)
@@ -669,8 +667,7 @@ namespace TouchScreenProfiles
 
                 if (priorInstance != null)
                 {
-                    uint dwFlags = 0;
-                    bool wasAlreadyPressed = false;
+                    bool pressedAlt = false;
 
                     IntPtr h = priorInstance.MainWindowHandle;
                     // Windows only lets a process take the foreground under some conditions, and a
@@ -678,15 +675,15 @@ namespace TouchScreenProfiles
                     // when Alt isn't already held, so a key the user is holding is never released.
                     if ((GetAsyncKeyState(VK_MENU) & 0x8000) == 0)
                     {
-                        wasAlreadyPressed = true;
-                        keybd_event(VK_MENU, 0, KEYEVENTF_EXTENDEDKEY, (IntPtr)dwFlags);
+                        pressedAlt = true;
+                        keybd_event(VK_MENU, 0, KEYEVENTF_EXTENDEDKEY, IntPtr.Zero);
                     }
 
                     SetForegroundWindow(h);
 
-                    if (wasAlreadyPressed)
+                    if (pressedAlt)
                     {
-                        keybd_event(VK_MENU, 0, KEYEVENTF_EXTENDEDKEY | KEYEVENTF_KEYUP, (IntPtr)dwFlags);
+                        keybd_event(VK_MENU, 0, KEYEVENTF_EXTENDEDKEY | KEYEVENTF_KEYUP, IntPtr.Zero);
                     }
                     
                     // SC_RESTORE un-minimizes the prior window if it was minimized.
@@ -723,7 +720,7 @@ namespace TouchScreenProfiles
             }
             catch (Exception ex)
             {
-                Console.WriteLine("Exception Occurred enabling touch: {0},{1}", ex.Message, ex.StackTrace.ToString());
+                Console.WriteLine("Exception Occurred enabling touch: {0},{1}", ex.Message, ex.StackTrace);
                 tabletModeEnabled = false;
             }
 
@@ -765,7 +762,7 @@ namespace TouchScreenProfiles
             }
             catch (Exception ex)
             {
-                Console.WriteLine("Exception Occurred enabling touch: {0},{1}", ex.Message, ex.StackTrace.ToString());
+                Console.WriteLine("Exception Occurred enabling touch: {0},{1}", ex.Message, ex.StackTrace);
                 g_osType = g_Mesa2;
                 g_accentColor = g_juniperOrangeColor;
                 return;
@@ -800,15 +797,15 @@ namespace TouchScreenProfiles
             uint uiColorSetPreference = StarScreenColorsHelper.GetImmersiveUserColorSetPreference(false, false);
             uint immersiveColorTypeFromName = StarScreenColorsHelper.GetImmersiveColorTypeFromName(pElementName);
             Marshal.FreeCoTaskMem(pElementName);
-            uint unsecureColorDword = StarScreenColorsHelper.GetImmersiveColorFromColorSetEx(uiColorSetPreference,
+            uint colorDword = StarScreenColorsHelper.GetImmersiveColorFromColorSetEx(uiColorSetPreference,
                 immersiveColorTypeFromName, false, 0);
             byte[] colorArray = new byte[4];
             // The DWORD is laid out as 0xAABBGGRR. For example, 0xFFD77800 gives A=FF, R=00, G=78,
             // B=D7.
-            colorArray[0] = (byte)((unsecureColorDword & 0xFF000000) >> 24);
-            colorArray[1] = (byte)((unsecureColorDword & 0x00FF0000) >> 16);
-            colorArray[2] = (byte)((unsecureColorDword & 0x0000FF00) >> 8);
-            colorArray[3] = (byte)(unsecureColorDword & 0x000000FF);
+            colorArray[0] = (byte)((colorDword & 0xFF000000) >> 24);
+            colorArray[1] = (byte)((colorDword & 0x00FF0000) >> 16);
+            colorArray[2] = (byte)((colorDword & 0x0000FF00) >> 8);
+            colorArray[3] = (byte)(colorDword & 0x000000FF);
 
             return Color.FromArgb(colorArray[0], colorArray[3], colorArray[2], colorArray[1]);
         }
@@ -848,7 +845,7 @@ namespace TouchScreenProfiles
             // shifts the extension to index 16, and Remove(16, 5) then drops ".xcfg". This gives
             // the same header text that GetVersion builds. The name must be at least 21 characters
             // long, or Remove throws.
-            sb.Insert(9, "v");
+            sb.Insert(pelneroVerOffset, g_v);
             sb.Remove(16, 5);
             HeaderText.Text = sb.ToString();
             HeaderText.Foreground = new SolidColorBrush(g_accentColor);
@@ -897,7 +894,7 @@ namespace TouchScreenProfiles
 
 
             StringBuilder sb = new StringBuilder(g_finConfigFileName);
-            sb.Insert(9, "v");
+            sb.Insert(pelneroVerOffset, g_v);
             sb.Remove(16, 5);
             HeaderText.Text = sb.ToString();
             HeaderText.Foreground = new SolidColorBrush(g_accentColor);
@@ -943,7 +940,7 @@ namespace TouchScreenProfiles
             }
 
             StringBuilder sb = new StringBuilder(g_styConfigFileName);
-            sb.Insert(9, "v");
+            sb.Insert(pelneroVerOffset, g_v);
             sb.Remove(16, 5);
             HeaderText.Text = sb.ToString();
             HeaderText.Foreground = new SolidColorBrush(g_accentColor);
@@ -989,7 +986,7 @@ namespace TouchScreenProfiles
             }
 
             StringBuilder sb = new StringBuilder(g_wetConfigFileName);
-            sb.Insert(9, "v");
+            sb.Insert(pelneroVerOffset, g_v);
             sb.Remove(16, 5);
             HeaderText.Text = sb.ToString();
             HeaderText.Foreground = new SolidColorBrush(g_accentColor);
@@ -1039,7 +1036,7 @@ namespace TouchScreenProfiles
 
 
             StringBuilder sb = new StringBuilder(g_gloveConfigFileName);
-            sb.Insert(9, "v");
+            sb.Insert(pelneroVerOffset, g_v);
             sb.Remove(16, 5);
             HeaderText.Text = sb.ToString();
             HeaderText.Foreground = new SolidColorBrush(g_accentColor);
@@ -1221,7 +1218,7 @@ namespace TouchScreenProfiles
                     {
                         var x = byte.Parse(s, System.Globalization.NumberStyles.HexNumber);
 
-                        if (x == (byte)0)
+                        if (x == 0)
                         {
                             // We don't need to consider the 0 length status.
                             continue;
@@ -1263,7 +1260,7 @@ namespace TouchScreenProfiles
                     // The manufacturer code is the first 7 characters. If a "DW" or "FW" code
                     // matches no known value, g_manType is left unset. CheckForProfiles then finds
                     // no files and reports missingProfileFiles.
-                    fwDesignation = sb.ToString(0, 7);
+                    fwDesignation = sb.ToString(versionStrStart, 7);
 
                     if (string.Equals(fwDesignation, g_DW01812))
                     {
@@ -1278,7 +1275,7 @@ namespace TouchScreenProfiles
                     g_pelneroVerStr = mfgStr.Remove(versionStrStart, pelneroNewVerOffset).Insert(pelneroVerOffset, g_v);
                     g_pelneroProfileFileName = mfgStr.Remove(versionStrStart, pelneroNewVerOffset).Insert(pelneroFileNameOffset, g_xcfg);
                     g_profileType = g_pelneroVerStr.Remove(versionStrStart, pelneroTypeOffset).Remove(3, pelneroTypeEndClean);
-                    fwDesignation = sb.ToString(0, 7);
+                    fwDesignation = sb.ToString(versionStrStart, 7);
 
                     if (string.Equals(fwDesignation, g_FW00532))
                     {
@@ -1353,7 +1350,7 @@ namespace TouchScreenProfiles
             }
             catch (Exception ex)
             {
-                Console.WriteLine("Exception Occurred enabling touch: {0},{1}", ex.Message, ex.StackTrace.ToString());
+                Console.WriteLine("Exception Occurred enabling touch: {0},{1}", ex.Message, ex.StackTrace);
             }
 
             return processFail;
@@ -1383,7 +1380,7 @@ namespace TouchScreenProfiles
             }
             catch (Exception ex)
             {
-                Console.WriteLine("Exception Occurred disabling touch: {0},{1}", ex.Message, ex.StackTrace.ToString());
+                Console.WriteLine("Exception Occurred disabling touch: {0},{1}", ex.Message, ex.StackTrace);
             }
 
             return 1;
@@ -1437,7 +1434,7 @@ namespace TouchScreenProfiles
             }
             catch (Exception ex)
             {
-                Console.WriteLine("Exception Occurred updating touch profile: {0},{1}", ex.Message, ex.StackTrace.ToString());
+                Console.WriteLine("Exception Occurred updating touch profile: {0},{1}", ex.Message, ex.StackTrace);
             }
 
         }
