@@ -9,12 +9,12 @@ namespace ViewModels
     /// </summary>
     public class DeviceInfoViewModel : NotificationBase
     {
-        private DeviceInfo.M2DeviceInfo deviceInfo;
+        private M2DeviceInfo deviceInfo;
         public DeviceInfoViewModel()
         {
             // The source is created once per view model; every property reads from this single
             // instance.
-            deviceInfo = new DeviceInfo.M2DeviceInfo();
+            deviceInfo = new M2DeviceInfo();
         }
 
         public string BiosFamily { get { return deviceInfo.BiosFamily; } }
