@@ -296,10 +296,11 @@ namespace M2AppTouchEnDis
             // RedirectStandardOutput true, set above.
             var read = touchProc.StandardOutput.ReadToEndAsync();
             var ret = await waitForHasExited(touchProc);
-            var str = ret == processSuccess ? await read : null;
 
             if( ret == processSuccess)
             {
+                var str = await read;
+
                 // The output must be at least 0x101 (257) characters long, or the Remove below
                 // would throw; shorter or empty output counts as a failure.
                 if (string.IsNullOrEmpty(str) || str.Length < versionBeginOffset)

@@ -1187,13 +1187,14 @@ namespace TouchScreenProfiles
             Task<string> rawRead = p.StandardOutput.ReadToEndAsync();
 
             int retVal = await waitForHasExited(p, false);
-            string rawStr = retVal == processSuccess ? await rawRead : null;
             string verStr;
             string mfgStr;
             string fwDesignation;
 
             if (retVal == processSuccess)
             {
+                string rawStr = await rawRead;
+
                 //check for enough information to not overrun the string
                 if (string.IsNullOrEmpty(rawStr) || rawStr.Length < versionBeginOffset)
                 {
